@@ -63,11 +63,11 @@ public class PlayerController : MonoBehaviour
             Movement();
             Rotation();
 
-            // After an extra life sets timeScale to 0 nothing here advances, since deltaTime is
-            // then 0; once above 0 it climbs back to 1 in about half a second.
+            // After an extra life sets timeScale to 0 it climbs back to 1 by unscaled time, in
+            // about half a second.
             if (Time.timeScale < 1)
 			{
-                Time.timeScale += Time.deltaTime * 2;
+                Time.timeScale += Time.unscaledDeltaTime * 2;
 			}
             else
             {
