@@ -48,7 +48,7 @@ namespace UnityEngine
             Input.before = Input.now;
             Input.now = Input.held;
 
-            List<MonoBehaviour> scripts = Scripts(objects.ToArray());
+            List<MonoBehaviour> scripts = Active<MonoBehaviour>(objects.ToArray());
             foreach (MonoBehaviour script in scripts)
                 if (!script.started && script.gameObject.activeInHierarchy)
                 {
@@ -86,21 +86,21 @@ namespace UnityEngine
             building = true;
             scenes[name]();
             building = false;
-            foreach (GameObject go in objects.ToArray())
-                foreach (Component c in go.components.ToArray())
-                    if (c is MonoBehaviour script && go.activeInHierarchy)
-                        script.Activate();
+            foreach (MonoBehaviour script in Active<MonoBehaviour>(objects.ToArray()))
+                if (script.gameObject.activeInHierarchy)
+                    script.Activate();
         }
 
-        static List<MonoBehaviour> Scripts(params GameObject[] gameObjects)
+        // The components of type T on the objects that are active in the hierarchy.
+        static List<T> Active<T>(params GameObject[] gameObjects) where T : Component
         {
-            List<MonoBehaviour> scripts = new List<MonoBehaviour>();
+            List<T> found = new List<T>();
             foreach (GameObject go in gameObjects)
                 if (go.activeInHierarchy)
                     foreach (Component c in go.components)
-                        if (c is MonoBehaviour script)
-                            scripts.Add(script);
-            return scripts;
+                        if (c is T t)
+                            found.Add(t);
+            return found;
         }
 
         static void Send(List<MonoBehaviour> scripts, string message, params object[] args)
@@ -124,12 +124,7 @@ namespace UnityEngine
         // Pairs of active boxes, one at least a trigger, that overlap now and did not last frame.
         static void Triggers()
         {
-            List<BoxCollider> boxes = new List<BoxCollider>();
-            foreach (GameObject go in objects)
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is BoxCollider box)
-                            boxes.Add(box);
+            List<BoxCollider> boxes = Active<BoxCollider>(objects.ToArray());
 
             HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
             List<(BoxCollider, BoxCollider)> entered = new List<(BoxCollider, BoxCollider)>();
@@ -145,8 +140,8 @@ namespace UnityEngine
 
             foreach ((BoxCollider a, BoxCollider b) in entered)
             {
-                Send(Scripts(a.gameObject), "OnTriggerEnter", b);
-                Send(Scripts(b.gameObject), "OnTriggerEnter", a);
+                Send(Active<MonoBehaviour>(a.gameObject), "OnTriggerEnter", b);
+                Send(Active<MonoBehaviour>(b.gameObject), "OnTriggerEnter", a);
             }
         }
 
