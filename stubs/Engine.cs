@@ -64,8 +64,8 @@ namespace UnityEngine
             get
             {
                 foreach (GameObject go in Host.objects)
-                    if (go.activeInHierarchy && go.CompareTag("MainCamera") && go.GetComponent<Camera>() != null)
-                        return go.GetComponent<Camera>();
+                    if (go.activeInHierarchy && go.CompareTag("MainCamera") && go.GetComponent<Camera>() is Camera camera)
+                        return camera;
                 return null;
             }
         }
@@ -82,10 +82,13 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
+        Vector3 Centre => transform.position + Vector3.Scale(center, transform.localScale);
+        Vector3 Extent => Vector3.Scale(size, transform.localScale);
+
         internal bool Overlaps(BoxCollider other)
         {
-            Vector3 d = transform.position + Vector3.Scale(center, transform.localScale) - other.transform.position - Vector3.Scale(other.center, other.transform.localScale);
-            Vector3 reach = (Vector3.Scale(size, transform.localScale) + Vector3.Scale(other.size, other.transform.localScale)) / 2;
+            Vector3 d = Centre - other.Centre;
+            Vector3 reach = (Extent + other.Extent) / 2;
             return Math.Abs(d.x) < reach.x && Math.Abs(d.y) < reach.y && Math.Abs(d.z) < reach.z;
         }
     }

@@ -13,7 +13,7 @@ namespace UnityEngine
         // Only objects active in the hierarchy are found, in creation order.
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (GameObject go in Host.objects.ToArray())
+            foreach (GameObject go in Host.objects)
             {
                 T found = go.activeInHierarchy ? go.GetComponent<T>() : null;
                 if (found != null)
