@@ -58,7 +58,6 @@ public class LevelController : MonoBehaviour
     public void UpdateSpawnPosition(Vector3 newPosition, Quaternion newRotation)
 	{
         nextTileSpawnPosition = newPosition;
-        // Passes the quaternion's x, y, z components as Euler degrees, not the rotation's angles.
-        nextTileSpawnRotation = Quaternion.Euler(newRotation.x, newRotation.y, newRotation.z);
+        nextTileSpawnRotation = newRotation;
 	}
 }

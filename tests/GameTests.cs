@@ -55,9 +55,12 @@ public class GameTests
     public void StartLaysTilesFadesGameplayMusicInAndShowsTheGamePanel()
     {
         Load();
+        Transform exit = Find<Pool>().transform.Cast<Transform>().First(t => t.name == "TileFloorBase[0]").GetComponent<TileFloorManager>().nextTileSpawnPosition.transform;
+        exit.rotation = Quaternion.Euler(0, 90, 0);
         Run(1);
         Assert.Equal("TileFloorBase[0]", Tiles[0].name);
         Assert.Equal(new[] { 8f, 28f, 48f, 68f }, Tiles.Select(t => MathF.Round(t.position.y, 3)));
+        Assert.Equal(exit.rotation.y, Tiles[1].rotation.y, 3);
         AudioSource music = Find<MusicManager>().GetComponent<AudioSource>();
         Assert.StartsWith("Gameplay", music.clip.name);
         float volume = music.volume;
