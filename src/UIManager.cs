@@ -62,7 +62,7 @@ public class UIManager : MonoBehaviour
 		{
 			isGameStarted = true;
 			startTime = Time.time;
-			currentCoinBonusIncreaseTimer = Time.time + coinBonusIncreaseTimer;
+			currentCoinBonusIncreaseTimer = 0;
 		}
 
 		DeathCanvas.SetActive(false);

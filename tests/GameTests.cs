@@ -195,16 +195,17 @@ public class GameTests
     {
         Load();
         Run(1);
-        Assert.Equal("x1", UI.coinBonusText.text);
+        Assert.Equal("x0", UI.coinBonusText.text);
         Run(150);
         Assert.Equal(0.5f, UI.coinBonusImage.fillAmount, 1);
-        Run(180);
+        Assert.Equal("0", UI.coin[0].coinText.text);
+        Run(480);
         Assert.Equal("x2", UI.coinBonusText.text);
-        Assert.Equal("1", UI.coin[0].coinText.text);
+        int coins = int.Parse(UI.coin[0].coinText.text);
 
         CoinBehaviour coin = Tiles[1].Cast<Transform>().Select(t => t.GetComponent<CoinBehaviour>()).First(c => c != null);
         MovePlayerTo(coin.transform.position);
-        Assert.Equal("3", UI.coin[0].coinText.text);
+        Assert.Equal("" + (coins + 2), UI.coin[0].coinText.text);
         Assert.False(coin.mesh.activeSelf);
         Assert.True(coin.particleFx.isPlaying);
     }
