@@ -53,7 +53,7 @@ public static class Scenes
             new Pool.PoolEntry { tag = "TileSwitch", element = SwitchTile(), amount = 5 },
         };
 
-        Make("GameController", null, 0, 0, 0).AddComponent<gameController>();
+        Make("GameController", null, 0, 0, 0).AddComponent<GameController>();
         UIManager ui = Make("UI", null, 0, 0, 0).AddComponent<UIManager>();
         ui.gameCanvas = Make("GameCanvas", ui.transform, 0, 0, 0);
         ui.timerText = Text("Score", ui.gameCanvas);

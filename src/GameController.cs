@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Escape quits; Restart reloads the active scene by name, which resets every scene object.
 /// </summary>
-public class gameController : MonoBehaviour
+public class GameController : MonoBehaviour
 {
     private void Update()
     {

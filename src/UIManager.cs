@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class UIManager : MonoBehaviour
 {
 	PlayerController player;
-	gameController gameController;
+	GameController gameController;
 	
 	[Header("Timer Stuff")]
 	public GameObject gameCanvas;
@@ -52,7 +52,7 @@ public class UIManager : MonoBehaviour
 
 		timeMultiplier = timeMultiplierBase;
 		player = FindObjectOfType<PlayerController>();
-		gameController = FindObjectOfType<gameController>();
+		gameController = FindObjectOfType<GameController>();
     }
 
     private void OnEnable()
