@@ -269,12 +269,11 @@ public class PlayerController : MonoBehaviour
 
     void ChangeHeight(State state)
 	{
-        State tempState = state;
         // Only a real change restarts the tilt timer, so repeated triggers at the same height do
         // not extend it.
-        if (tempState != vState)
+        if (state != vState)
         {
-            vState = tempState;
+            vState = state;
             currentVerticalRotationTimer = Time.time + verticaRotationTimer;
 		}
 	}
