@@ -26,9 +26,8 @@ public class HighlightNearestFace : MonoBehaviour
         target.ToMesh();
         target.Refresh();
 
-        // Requires a main camera in the scene; the cast throws no error but a null camera fails on
-        // the next line.
-        Component c = Camera.main as Component;
+        // Requires a main camera in the scene; a null camera fails on the next line.
+        Camera c = Camera.main;
         c.transform.position = new Vector3(25, 40, 0);
         c.transform.localRotation = Quaternion.Euler(new Vector3(65, 0, 0));
     }
@@ -91,7 +90,7 @@ public class HighlightNearestFace : MonoBehaviour
             c.z += verts[i].z;
         }
 
-        float distinctCount = (float)face.distinctIndices.Length;
+        float distinctCount = face.distinctIndices.Length;
         c.x /= distinctCount;
         c.y /= distinctCount;
         c.z /= distinctCount;
