@@ -77,8 +77,8 @@ public class Pool : MonoBehaviour
         // transform.
         GameObject tempGameObject = Spawn(tag); //utilise le premiere methode SPAWN par simplification de code 
 
-        tempGameObject.gameObject.transform.position = position; //positionne le gameObject
-        tempGameObject.gameObject.transform.rotation = rotation; //et effectue sa rotation
+        tempGameObject.transform.position = position; //positionne le gameObject
+        tempGameObject.transform.rotation = rotation; //et effectue sa rotation
 
         return tempGameObject; //renvoi le gameObject
     }
@@ -88,14 +88,14 @@ public class Pool : MonoBehaviour
     {
         GameObject tempGameObject = Spawn(tag);
 
-        tempGameObject.gameObject.transform.parent = parent;
+        tempGameObject.transform.parent = parent;
 
         //on set le localScale et la position local de l'objet sur (0,0,0) et (1,1,1) respective
-        tempGameObject.gameObject.transform.localPosition = Vector3.zero;
-        tempGameObject.gameObject.transform.localScale = Vector3.one;
+        tempGameObject.transform.localPosition = Vector3.zero;
+        tempGameObject.transform.localScale = Vector3.one;
 
         //puis on le detache du parent
-        tempGameObject.gameObject.transform.parent = null;
+        tempGameObject.transform.parent = null;
 
         return tempGameObject;
     }
